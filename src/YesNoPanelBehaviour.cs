@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class YesNoPanelBehaviour : MonoBehaviour
+{
+    public GameObject panel;
+    public Button yesButton;
+    public Button noButton;
+    public Text Question;
+
+    private UnityAction call;
+
+    public void NoClicked()
+    {
+        panel.SetActive(false);
+        // Only the action from the latest AddYesClickListener call is detached; clicking yes never
+        // removes it here.
+        if (call != null)
+            yesButton.onClick.RemoveListener(call);
+    }
+
+    public void AddYesClickListener(UnityAction call)
+    {
+        this.call = call;
+        yesButton.onClick.AddListener(call);
+    }
+
+    public void ChangeText(string text)
+    {
+        Question.text = text;
+    }
+}
