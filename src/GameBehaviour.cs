@@ -190,11 +190,9 @@ public class GameBehaviour : MonoBehaviour
 		} else {
 			maxValue = firstMaxValue;
 			nextMaxValue = secondMaxValue;
+			pointsForProgression = firstPointsForProgress;
 		}
 
-		// This overwrites the pointsForProgression chosen above, so every game starts with
-		// firstPointsForProgress.
-		pointsForProgression = firstPointsForProgress;
 		value = UnityEngine.Random.Range (0, maxValue + 1);
 		remembered = false;
 

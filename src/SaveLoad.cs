@@ -8,8 +8,7 @@ public class SaveLoad
 
 	private static string GetFileName<T>()
 	{
-		// No separator is added, so the file name is joined straight onto the data directory path.
-		return path + typeof(T).Name;
+		return Path.Combine (path, typeof(T).Name);
 	}
 
 	public static void Save<T> (T data)

@@ -54,12 +54,10 @@ public class StepCreator
 			
 		}
 
-		// Index 2 holds subtraction and 3 summation, so sumWeight goes to subtraction and
-		// subWeight to summation.
 		table.SetWeight (0, divisionWeight);
 		table.SetWeight (1, multiplyWeight);
-		table.SetWeight (2, sumWeight);
-		table.SetWeight (3, subWeight);
+		table.SetWeight (2, subWeight);
+		table.SetWeight (3, sumWeight);
 
 		Step.Operation op = table.Roll ();
 

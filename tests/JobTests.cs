@@ -113,6 +113,25 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
+	public void AGameStartedAt50WidensEvery20Points ()
+	{
+		SaveLoad.Save (new Progression { progress = 50 });
+		SaveLoad.Save (new Settings ());
+		Open ();
+		string printed = Do ("slide 1", "click Start", "enter");
+
+		for (int i = 0; i < 10; i++)
+			printed = Answer (printed, 0);
+
+		Assert.Equal ("50", Last (printed, "maxValueText"));
+
+		for (int i = 0; i < 10; i++)
+			printed = Answer (printed, 0);
+
+		Assert.Equal ("100", Last (printed, "maxValueText"));
+	}
+
+	[Fact]
 	public void TheTimerEndsTheRound ()
 	{
 		SaveLoad.Save (new Highscore { score = 100, name = "Ann" });

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class RulesTests
@@ -49,8 +52,19 @@ public class RulesTests
 		}
 	}
 
+	[Theory]
+	[InlineData (0)]
+	[InlineData (1)]
+	public void ZeroAndOneMostlySubtract (int value)
+	{
+		StepCreator creator = new StepCreator ();
+		Step.Operation[] operations = Enumerable.Range (0, 1000).Select (i => creator.CreateStep (value, 20).operation).ToArray ();
+
+		Assert.True (operations.Count (o => o == Step.Operation.substraction) > operations.Count (o => o == Step.Operation.summation));
+	}
+
 	[Fact]
-	public void ASavedRecordLoadsBackAndAMissingOneAsNull ()
+	public void ARecordIsAFileInTheDataFolderAndAMissingOrUnreadableOneLoadsAsNull ()
 	{
 		Saves.Clear ();
 		Assert.Null (SaveLoad.Load<Settings> ());
@@ -60,5 +74,11 @@ public class RulesTests
 
 		Assert.Equal (Settings.Avatar.Female, loaded.avatar);
 		Assert.Equal (100, loaded.progression);
+
+		string file = Path.Combine (Application.persistentDataPath, "Settings");
+		Assert.True (File.Exists (file));
+
+		File.WriteAllText (file, "not json");
+		Assert.Null (SaveLoad.Load<Settings> ());
 	}
 }
