@@ -44,12 +44,22 @@ public class JobTests : IDisposable
 	}
 
 	/// <summary>
-	/// Types the result of the last step that the game printed, plus offset, and sends it with Enter.
+	/// Types the result of the last step that the game printed, plus offset, and sends it with Enter;
+	/// checks on the way that only normal and remember steps are shown.
 	/// </summary>
 	private string Answer (string printed, int offset)
 	{
-		Match step = Regex.Matches (printed, @"^(\d+) (\w+) (\d+) \w+$", RegexOptions.Multiline).Last ();
-		int result = Saves.Apply (int.Parse (step.Groups [1].Value), Enum.Parse<Step.Operation> (step.Groups [2].Value), int.Parse (step.Groups [3].Value));
+		Match step = Regex.Matches (printed, @"^(\d+) (\w+) (\d+) (\w+)$", RegexOptions.Multiline).Last ();
+		Step.Operation operation = Enum.Parse<Step.Operation> (step.Groups [2].Value);
+		int operand = int.Parse (step.Groups [3].Value);
+		string shown = Last (printed.Substring (0, printed.IndexOf ("\n\n", step.Index) + 1), "stepText");
+
+		if (step.Groups [4].Value == "normal" || step.Groups [4].Value == "remember")
+			Assert.Equal (new Step (operand, operation).ToString (), shown);
+		else
+			Assert.DoesNotMatch (@"\d", shown);
+
+		int result = Saves.Apply (int.Parse (step.Groups [1].Value), operation, operand);
 
 		return Do ((result + offset).ToString ().Select (digit => "click " + digit).Append ("enter").ToArray ());
 	}
