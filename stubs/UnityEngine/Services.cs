@@ -57,7 +57,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
