@@ -87,7 +87,7 @@ public class GameBehaviour : MonoBehaviour
 		}
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (Input.GetButtonUp ("PressEnter")) {
 			OkButtonPressed ();
@@ -335,13 +335,13 @@ public class GameBehaviour : MonoBehaviour
 			remembered = false;
 		}
 
+		timeLeft = timeEveryTurn;
 		SetGameState (GameBehaviour.GameState.answering);
 
 		print (value + " " + step.operation.ToString () + " " + step.operandValue + " " + stepType);
 
 		// Ticks every 0.1 s; each tick subtracts 0.1, so 30 seconds takes about 300 ticks.
 		InvokeRepeating ("TickTime", 0f, 0.1f);
-		timeLeft = timeEveryTurn;
 	}
 
 	private void TickTime()
@@ -352,6 +352,7 @@ public class GameBehaviour : MonoBehaviour
 		if (timeLeft <= 0)
 		{
 			CancelInvoke ("TickTime");
+			SetGameState (GameBehaviour.GameState.answered);
 			EndGame ();
 		}
 	}

@@ -36,7 +36,7 @@ public class MainMenuBehaviour : MonoBehaviour
 		}
 
 		if (temp != null) {
-			highscoreText.text = string.Format ("{0}", temp.name);
+			highscoreText.text = string.Format ("{0}: {1}", temp.name, temp.score);
 		}
 
 		if (progression != null) {

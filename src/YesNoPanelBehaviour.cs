@@ -14,14 +14,16 @@ public class YesNoPanelBehaviour : MonoBehaviour
     public void NoClicked()
     {
         panel.SetActive(false);
-        // Only the action from the latest AddYesClickListener call is detached; clicking yes never
-        // removes it here.
+        // Detaches the action of the latest AddYesClickListener call, the only one attached; clicking
+        // yes never removes it here.
         if (call != null)
             yesButton.onClick.RemoveListener(call);
     }
 
     public void AddYesClickListener(UnityAction call)
     {
+        if (this.call != null)
+            yesButton.onClick.RemoveListener(this.call);
         this.call = call;
         yesButton.onClick.AddListener(call);
     }

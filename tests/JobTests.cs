@@ -74,7 +74,7 @@ public class JobTests : IDisposable
 		SaveLoad.Save (new Settings { progression = 100 });
 		string printed = Open ();
 
-		Assert.Equal ("Ann", Last (printed, "highscoreText"));
+		Assert.Equal ("Ann: 7", Last (printed, "highscoreText"));
 		Assert.Equal ("2 (0 to 3)", Last (printed, "progressionSlider"));
 		Assert.Contains ("[Male]", printed);
 	}
@@ -150,6 +150,13 @@ public class JobTests : IDisposable
 
 		Assert.StartsWith ("time: 0.", Last (Do ("click Start", "enter", "wait 29"), "timerText"));
 		Assert.Equal ("Game Over", Last (Do ("wait 1"), "titleStepText"));
+
+		Saves.Clear ();
+		Open ();
+		string printed = Do ("click Start", "enter", "wait 30");
+		Assert.Equal (Environment.UserName, Last (printed, "nameField"));
+		Assert.DoesNotContain ("answer = ", Answer (printed, 0));
+		Assert.Equal ("Game Over", Last (Do ("click NameOK"), "titleStepText"));
 	}
 
 	[Fact]
@@ -217,6 +224,10 @@ public class JobTests : IDisposable
 
 		Open ();
 		Assert.DoesNotContain ("[Tutorial]", Do ("click Start", "escape"));
+		Assert.Contains ("[Tutorial]", Do ("click Yes"));
+
+		Open ();
+		Do ("click Start", "click Quit", "escape", "click No", "escape");
 		Assert.Contains ("[Tutorial]", Do ("click Yes"));
 	}
 }
