@@ -20,17 +20,17 @@ public class GameBehaviour : MonoBehaviour
 	private int pointsForProgression;
 	private int value;
 
-	private GameBehaviour.GameState gameState;
+	private GameState gameState;
 
 	private bool remembered;
 	private Step rememberedStep;
 
 	private Step step;
 	private int points;
-	private GameBehaviour.StepType stepType;
+	private StepType stepType;
 	private StepCreator stepCreator;
 
-	private LootTable<GameBehaviour.StepType> table;
+	private LootTable<StepType> table;
 
 	private float timeLeft;
 	private bool gotHighestScore;
@@ -70,18 +70,18 @@ public class GameBehaviour : MonoBehaviour
 	/// </summary>
 	public void OkButtonPressed()
 	{
-		if( gameState == GameBehaviour.GameState.started)
+		if( gameState == GameState.started)
 		{
 			StartGame ();
 		}
-		else if( gameState == GameBehaviour.GameState.answering)
+		else if( gameState == GameState.answering)
 		{
 			if(string.Empty != view.GetInputText())
 			{
 				Answer (int.Parse(view.GetInputText()));
 			}
 		}
-		else if(gameState == GameBehaviour.GameState.ended)
+		else if(gameState == GameState.ended)
 		{
 			InitializeGame ();
 		}
@@ -94,18 +94,18 @@ public class GameBehaviour : MonoBehaviour
 		}
 	}
 
-	private void SetGameState(GameBehaviour.GameState state)
+	private void SetGameState(GameState state)
 	{
-		if(state == GameBehaviour.GameState.started)
+		if(state == GameState.started)
 		{
 			view.SetStarted (value);
 		}
-		else if(state == GameBehaviour.GameState.answering)
+		else if(state == GameState.answering)
 		{
 			view.SetAnswered (stepType, step, points, maxValue, nextMaxValue);
 			SetTimerText (timeLeft);
 		}
-		else if(state == GameBehaviour.GameState.ended)
+		else if(state == GameState.ended)
 		{
 			view.SetEnded ();
 		}
@@ -126,13 +126,13 @@ public class GameBehaviour : MonoBehaviour
 
 		// Table indices 0 to 5 are fixed here and must match the SetWeight indices used in
 		// SetStep.
-		table = new LootTable<GameBehaviour.StepType> (6);
-		table.AddItem (0, GameBehaviour.StepType.inverse_previous);
-		table.AddItem (1, GameBehaviour.StepType.inverse_remembered);
-		table.AddItem (2, GameBehaviour.StepType.recollect);
-		table.AddItem (3, GameBehaviour.StepType.remember);
-		table.AddItem (4, GameBehaviour.StepType.repeat);
-		table.AddItem (5, GameBehaviour.StepType.normal);
+		table = new LootTable<StepType> (6);
+		table.AddItem (0, StepType.inverse_previous);
+		table.AddItem (1, StepType.inverse_remembered);
+		table.AddItem (2, StepType.recollect);
+		table.AddItem (3, StepType.remember);
+		table.AddItem (4, StepType.repeat);
+		table.AddItem (5, StepType.normal);
 
 		// A null settings file (first run or unreadable JSON) falls back to the male avatar and
 		// the default ranges.
@@ -204,7 +204,7 @@ public class GameBehaviour : MonoBehaviour
 		if( progression != null && highscore != null)
 			view.SetPreviousProgress (progression, highscore, pointsForProgression, maxValue);
 
-		SetGameState (GameBehaviour.GameState.started);
+		SetGameState (GameState.started);
 	}
 
 	/// <summary>
@@ -316,27 +316,27 @@ public class GameBehaviour : MonoBehaviour
 
 		// Remember shows a fresh step that is both applied now and stored for a later recollect or
 		// inverse.
-		if (stepType == GameBehaviour.StepType.remember) {
+		if (stepType == StepType.remember) {
 			rememberedStep = stepCreator.CreateStep (value, maxValue);
 			step = rememberedStep;
 			remembered = true;
-		} else if (stepType == GameBehaviour.StepType.recollect) {
+		} else if (stepType == StepType.recollect) {
 			step = rememberedStep;
 			remembered = false;
-		} else if (stepType == GameBehaviour.StepType.repeat) {
+		} else if (stepType == StepType.repeat) {
 			//nothing
-		} else if (stepType == GameBehaviour.StepType.normal) {
+		} else if (stepType == StepType.normal) {
 			step = stepCreator.CreateStep (value, maxValue);
-		} else if (stepType == GameBehaviour.StepType.inverse_previous) {
+		} else if (stepType == StepType.inverse_previous) {
 			// Uses the step before this one; repeat keeps step unchanged, so it is asked again.
 			step = step.InverseStep ();
-		} else if (stepType == GameBehaviour.StepType.inverse_remembered) {
+		} else if (stepType == StepType.inverse_remembered) {
 			step = rememberedStep.InverseStep ();
 			remembered = false;
 		}
 
 		timeLeft = timeEveryTurn;
-		SetGameState (GameBehaviour.GameState.answering);
+		SetGameState (GameState.answering);
 
 		print (value + " " + step.operation.ToString () + " " + step.operandValue + " " + stepType);
 
@@ -352,7 +352,7 @@ public class GameBehaviour : MonoBehaviour
 		if (timeLeft <= 0)
 		{
 			CancelInvoke ("TickTime");
-			SetGameState (GameBehaviour.GameState.answered);
+			SetGameState (GameState.answered);
 			EndGame ();
 		}
 	}
@@ -360,7 +360,7 @@ public class GameBehaviour : MonoBehaviour
 	private void Answer(int answer)
 	{
 		CancelInvoke ("TickTime");
-		SetGameState (GameBehaviour.GameState.answered);
+		SetGameState (GameState.answered);
 
 		print ("answer = " + answer);
 
@@ -462,7 +462,7 @@ public class GameBehaviour : MonoBehaviour
 			askNameView.Show (SetHighScore);
 		}
 		else {
-			SetGameState (GameBehaviour.GameState.ended);
+			SetGameState (GameState.ended);
 		}
 	}
 
@@ -475,6 +475,6 @@ public class GameBehaviour : MonoBehaviour
 		SaveLoad.Save<Highscore> (temp);
 
 		Debug.Log ("high score saved. n=" + temp.name);
-		SetGameState (GameBehaviour.GameState.ended);
+		SetGameState (GameState.ended);
 	}
 }
