@@ -219,12 +219,12 @@ public class GameBehaviour : MonoBehaviour
 		if (possibleStep.operation == Step.Operation.division && value % possibleStep.operandValue != 0)
 			return false;
 
-		int temp = GetNewValue (possibleStep);
+		int newValue = GetNewValue (possibleStep);
 
-		if (temp < 0)
+		if (newValue < 0)
 			return false;
 
-		if (temp > maxValue)
+		if (newValue > maxValue)
 			return false;
 
 		return true;
@@ -471,10 +471,10 @@ public class GameBehaviour : MonoBehaviour
 	/// </summary>
 	public void SetHighScore()
 	{
-		Highscore temp = new Highscore(){ score = points, name = askNameView.answer };
-		SaveLoad.Save<Highscore> (temp);
+		Highscore newHighscore = new Highscore(){ score = points, name = askNameView.answer };
+		SaveLoad.Save<Highscore> (newHighscore);
 
-		Debug.Log ("high score saved. n=" + temp.name);
+		Debug.Log ("high score saved. n=" + newHighscore.name);
 		SetGameState (GameState.ended);
 	}
 }

@@ -24,7 +24,7 @@ public class MainMenuBehaviour : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		Highscore temp = SaveLoad.Load<Highscore>();
+		Highscore highscore = SaveLoad.Load<Highscore>();
 		Progression progression = SaveLoad.Load<Progression> ();
 
 		settings = SaveLoad.Load<Settings> ();
@@ -35,8 +35,8 @@ public class MainMenuBehaviour : MonoBehaviour
 			buttons.transform.position = settingsUI.transform.position;
 		}
 
-		if (temp != null) {
-			highscoreText.text = string.Format ("{0}: {1}", temp.name, temp.score);
+		if (highscore != null) {
+			highscoreText.text = string.Format ("{0}: {1}", highscore.name, highscore.score);
 		}
 
 		if (progression != null) {

@@ -138,14 +138,14 @@ public class StepCreator
 		if (number == 0)
 			return;
 
-		double numberHalf = Mathf.Sqrt (number);
+		double squareRoot = Mathf.Sqrt (number);
 
 		int count = 0;
 
 		divisors.Add (1);
 		divisors.Add (number);
 
-		for(int i = 2; i <= numberHalf; i++)
+		for(int i = 2; i <= squareRoot; i++)
 		{
 			if( number % i == 0 )
 			{
