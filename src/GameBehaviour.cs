@@ -242,9 +242,7 @@ public class GameBehaviour : MonoBehaviour
 		if (step == null)
 			return false;
 
-		var tempStep = step.InverseStep ();
-
-		return IsStepPossible (tempStep);
+		return IsStepPossible (step.InverseStep ());
 	}
 
 	private bool ValidateStepInverseRemembered()
@@ -255,9 +253,7 @@ public class GameBehaviour : MonoBehaviour
 		if (remembered == false)
 			return false;
 
-		var tempStep = rememberedStep.InverseStep ();
-
-		return IsStepPossible (tempStep);
+		return IsStepPossible (rememberedStep.InverseStep ());
 	}
 
 	private bool ValidateRecollect()
