@@ -102,7 +102,7 @@ public class GameBehaviour : MonoBehaviour
 		}
 		else if(state == GameState.answering)
 		{
-			view.SetAnswered (stepType, step, points, maxValue, nextMaxValue);
+			view.SetAnswering (stepType, step, points, maxValue, nextMaxValue);
 			SetTimerText (timeLeft);
 		}
 		else if(state == GameState.ended)

@@ -45,7 +45,7 @@ public class GameViewBehaviour : MonoBehaviour
 	/// Shows the instruction for the rolled step type; only normal and remember display the
 	/// operation itself, the others must come from memory.
 	/// </summary>
-	public void SetAnswered(GameBehaviour.StepType stepType, Step step, int score, int maxValue, int nextMaxValue)
+	public void SetAnswering(GameBehaviour.StepType stepType, Step step, int score, int maxValue, int nextMaxValue)
 	{
 		switch(stepType)
 		{
