@@ -32,11 +32,11 @@ public class ProgressBehaviour : MonoBehaviour
 	{
 		Vector3 differenceVector = end.position - start.position;
 		print (end.position + " - " + start.position);
-		Vector3 newSize = (differenceVector * points) / maxPoints;
+		Vector3 offset = (differenceVector * points) / maxPoints;
 
 		print (differenceVector);
 
-		return start.position + newSize;
+		return start.position + offset;
 	}
 
 	void Update () 
